@@ -1,0 +1,3 @@
+public enum Currency {
+	coins, rubies, sapphires, emeralds, diamonds
+}
