@@ -276,7 +276,7 @@ public static class Scenes {
 		wheelScreen.forceGauge = Sized(Obj("Gauge", screen), 40, 300);
 		wheelScreen.forceFill = Sized(Obj("GaugeFill", wheelScreen.forceGauge.gameObject), 40, 0);
 		wheelScreen.spinBttn = Bttn("SpinWheel", screen, wheelScreen, "GaugeBttnPress");
-		wheelScreen.gaugeBttnLabel = Label("GaugeLabel", wheelScreen.spinBttn.gameObject, "Hold the gauge, tap again to spin");
+		wheelScreen.gaugeBttnLabel = Label("GaugeLabel", wheelScreen.spinBttn.gameObject, "Spin");
 		wheelScreen.prizeMask = Add<SpriteRenderer>("PrizeMask", screen, false).transform;
 		wheelScreen.wheelMask = Add<SpriteRenderer>("WheelMask", screen, false).transform;
 		GameObject arrow = Obj("Pointer", screen);
