@@ -128,7 +128,7 @@ public static class Host {
 				case Text t when t.enabled && t.text.Length > 0: items.Add((go, ": " + t.text.Replace("\n", " "))); break;
 				case Button _: items.Add((go, Tappable(go) ? "" : " (off)")); break;
 				case Toggle t: items.Add((go, (t.isOn ? " on" : " off") + (Tappable(go) ? "" : " (off)"))); break;
-				case InputField f: items.Add((go, " (input): " + f.text)); break;
+				case InputField f: items.Add((go, (Tappable(go) ? "" : " (off)") + " (input): " + f.text)); break;
 				}
 		StringBuilder sb = new StringBuilder();
 		foreach ((GameObject go, string what) in items) {

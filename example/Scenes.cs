@@ -114,12 +114,9 @@ public static class Scenes {
 		menu.overlay = overlay;
 		cards.overlay = overlay;
 
-		menu.storeManager = Store(root, overlay, menu, "LoginToFb", out menu.coinsToggles, out Button buy);
+		menu.storeManager = Store(root, overlay, openStore, menu, "LoginToFb", out menu.coinsToggles, out Button buy);
 		Link(buy.onClick, menu, "BuyCoinsPackage");
 		menu.CoinsStore = menu.storeManager.gameObject;
-		Link(openStore.onClick, menu.CoinsStore, "SetActive", true);
-		Link(openStore.onClick, overlay, "SetActive", true);
-		Link(openStore.onClick, menu.storeManager, "GetOffersStates");
 		Bttn("InviteFriends", fbUser, menu.storeManager, "JustInviteFriends");
 
 		PurchaseDialog dialog = new PurchaseDialog(root, overlay);
@@ -229,11 +226,8 @@ public static class Scenes {
 
 		// Dialogs come after the overlay, which covers the rest.
 		hud.overlay = Overlay(hudGo);
-		StoreManager store = Store(hudGo, hud.overlay, null, null, out hud.coinsToggles, out Button buy);
+		StoreManager store = Store(hudGo, hud.overlay, openStore, null, null, out hud.coinsToggles, out Button buy);
 		hud.CoinsStore = store.gameObject;
-		Link(openStore.onClick, store.gameObject, "SetActive", true);
-		Link(openStore.onClick, hud.overlay, "SetActive", true);
-		Link(openStore.onClick, store, "GetOffersStates");
 
 		PurchaseDialog dialog = new PurchaseDialog(hudGo, hud.overlay);
 		hud.purchaseDialog = dialog.root;
@@ -417,10 +411,13 @@ public static class Scenes {
 		return (RectTransform)Prefab(go).transform;
 	}
 
-	/// <summary>The coin store with its packs and offers; the offers' login goes to fbLogin, or through the store's own invite.</summary>
-	static StoreManager Store(GameObject parent, GameObject overlay, Object fbLogin, string fbMethod, out Toggle[] packs, out Button buy) {
+	/// <summary>The coin store with its packs and offers, opened with the overlay by open; the offers' login goes to fbLogin, or through the store's own invite.</summary>
+	static StoreManager Store(GameObject parent, GameObject overlay, Button open, Object fbLogin, string fbMethod, out Toggle[] packs, out Button buy) {
 		GameObject go = Obj("CoinsStore", parent, false);
 		StoreManager store = go.AddComponent<StoreManager>();
+		Link(open.onClick, go, "SetActive", true);
+		Link(open.onClick, overlay, "SetActive", true);
+		Link(open.onClick, store, "GetOffersStates");
 		ToggleGroup group = go.AddComponent<ToggleGroup>();
 		packs = Enumerable.Range(1, 6).Select(i => Tgl("Pack" + i, go, null, null)).ToArray();
 		foreach (Toggle pack in packs) pack.group = group;

@@ -45,7 +45,6 @@ namespace UnityEngine {
 			objects.Clear(); pendingAwake.Clear(); toDestroy.Clear(); timers.Clear(); routines.Clear();
 			touching.Clear(); errors.Clear(); scenes.Clear();
 			pendingScene = null; pendingOp = null; time = 0; frameCount = 0; loadedScene = -1;
-			PlayerPrefs.DeleteAll();
 			onReset?.Invoke();
 		}
 
@@ -551,14 +550,15 @@ namespace UnityEngine {
 		public static void OpenURL(string url) { openedURL = url; }
 	}
 
-	/// <summary>Kept in memory; Save writes them to <see cref="path"/> when one is set.</summary>
+	/// <summary>Kept in memory; Save writes them to <see cref="path"/> when one is set, and Load reads them back.</summary>
 	public static class PlayerPrefs {
 		public static string path;
 		static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 
 		public static void Load() {
+			if (path == null) return;
 			prefs.Clear();
-			if (path == null || !File.Exists(path)) return;
+			if (!File.Exists(path)) return;
 			foreach (string line in File.ReadAllLines(path)) {
 				string[] p = line.Split('\t');
 				if (p.Length == 3) prefs[p[1]] = p[0] == "i" ? int.Parse(p[2]) : (object)p[2];

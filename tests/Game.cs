@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Prime31;
 using UnityEngine;
@@ -8,9 +7,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts the game through the example's host, on a prefs file of the test's own, and plays it with the example's commands.</summary>
+/// <summary>Starts the game through the example's host, with prefs kept in memory, and plays it with the example's commands.</summary>
 public abstract class Game : IDisposable {
-	string prefsFile = Path.GetTempFileName();
 	string fbUser;
 	bool ads = true;
 
@@ -23,17 +21,17 @@ public abstract class Game : IDisposable {
 	protected void Start(string fbUser = null, bool ads = true, params (string key, object value)[] prefs) {
 		this.fbUser = fbUser;
 		this.ads = ads;
-		PlayerPrefs.path = prefsFile;
+		PlayerPrefs.path = null;
 		PlayerPrefs.DeleteAll();
 		foreach ((string key, object value) in prefs) {
 			if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, value.ToString());
 		}
-		PlayerPrefs.Save();
 		Restart();
 	}
 
+	/// <summary>Starts again with the prefs saved so far, as after quitting the game.</summary>
 	protected void Restart() {
-		Host.Start(new Settings { prefs = prefsFile, seed = 7, fbUser = fbUser, ads = ads });
+		Host.Start(new Settings { seed = 7, fbUser = fbUser, ads = ads });
 	}
 
 	/// <summary>A saved time, hours before now.</summary>
@@ -69,7 +67,6 @@ public abstract class Game : IDisposable {
 	}
 
 	public void Dispose() {
-		File.Delete(prefsFile);
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -172,6 +172,7 @@ public class MenuTests : Game {
 		Assert.False(Shown("DailyAd"));
 		Restart();
 		Assert.False(Shown("DailyAd"));
+		Assert.Equal(125000, Coins);
 	}
 
 	[Fact]
