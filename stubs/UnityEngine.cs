@@ -296,8 +296,6 @@ namespace UnityEngine {
 		[NonSerialized] internal readonly List<Component> components = new List<Component>();
 		[NonSerialized] string goName;
 
-		public GameObject() : this("GameObject") { }
-
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool withTransform) {
@@ -360,7 +358,7 @@ namespace UnityEngine {
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 	}
@@ -474,7 +472,6 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -537,7 +534,6 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float deltaTime { get { return Engine.dt; } }
-		public static float time { get { return Engine.time; } }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1; }
