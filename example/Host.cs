@@ -57,24 +57,21 @@ public static class Host {
 	public static string Do(string line) {
 		string[] w = line.Trim().Split(' ', 2);
 		string arg = w.Length > 1 ? w[1].Trim() : "";
-		string said;
+		string said = "commands: look, tap NAME, hold NAME SECONDS, type NAME TEXT, scratch NAME, wait SECONDS\n";
+		string[] p = arg.Split(' ', 2);
+		float seconds;
 		switch (w[0]) {
 		case "": said = ""; break;
 		case "look": said = Look(); break;
 		case "tap": said = Tap(arg); break;
-		case "hold": {
-			string[] p = arg.Split(' ');
-			said = Hold(p[0], float.Parse(p[1], CultureInfo.InvariantCulture));
+		case "hold":
+			if (p.Length > 1 && float.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) said = Hold(p[0], seconds);
 			break;
-		}
-		case "type": {
-			string[] p = arg.Split(' ', 2);
-			said = Type(p[0], p.Length > 1 ? p[1] : "");
-			break;
-		}
+		case "type": said = Type(p[0], p.Length > 1 ? p[1] : ""); break;
 		case "scratch": said = Scratch(arg); break;
-		case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); said = ""; break;
-		default: said = "commands: look, tap NAME, hold NAME SECONDS, type NAME TEXT, scratch NAME, wait SECONDS\n"; break;
+		case "wait":
+			if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { Engine.Run(seconds); said = ""; }
+			break;
 		}
 		if (Application.openedURL != lastUrl) {
 			lastUrl = Application.openedURL;

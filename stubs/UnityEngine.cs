@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine {
 
@@ -109,7 +108,7 @@ namespace UnityEngine {
 			return true;
 		}
 
-		public static void LoadScene(int index) { pendingScene = index; }
+		internal static void LoadScene(int index) { pendingScene = index; }
 
 		internal static AsyncOperation LoadSceneAsync(int index) {
 			pendingOp = new AsyncOperation { scene = index };
