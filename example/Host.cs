@@ -63,7 +63,7 @@ public static class Host {
 		switch (w[0]) {
 		case "": said = ""; break;
 		case "look": said = Look(); break;
-		case "tap": said = Tap(arg); break;
+		case "tap": said = Hold(arg, 0); break;
 		case "hold":
 			if (p.Length > 1 && float.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) said = Hold(p[0], seconds);
 			break;
@@ -155,16 +155,7 @@ public static class Host {
 		go.GetComponent<EventTrigger>()?.Raise(type);
 	}
 
-	static string Tap(string name) {
-		GameObject go = Target(name, out string said);
-		if (go != null) {
-			Pointer(go, EventTriggerType.PointerDown);
-			Pointer(go, EventTriggerType.PointerUp);
-			Click(go);
-		}
-		return said;
-	}
-
+	/// <summary>A tap is a hold of no time: down, up, then the click.</summary>
 	static string Hold(string name, float seconds) {
 		GameObject go = Target(name, out string said);
 		if (go != null) {
