@@ -118,20 +118,19 @@ public static class Host {
 	}
 
 	static string Look() {
-		List<(GameObject, string)> items = new List<(GameObject, string)>();
+		List<(GameObject go, bool widget, string what)> items = new List<(GameObject, bool, string)>();
 		foreach (GameObject go in Active())
 			foreach (Component c in go.GetComponents<Component>())
 				switch (c) {
-				case Text t when t.enabled && t.text.Length > 0: items.Add((go, ": " + t.text.Replace("\n", " "))); break;
-				case Button _: items.Add((go, Tappable(go) ? "" : " (off)")); break;
-				case Toggle t: items.Add((go, (t.isOn ? " on" : " off") + (Tappable(go) ? "" : " (off)"))); break;
-				case InputField f: items.Add((go, (Tappable(go) ? "" : " (off)") + " (input): " + f.text)); break;
+				case Text t when t.enabled && t.text.Length > 0: items.Add((go, false, ": " + t.text.Replace("\n", " "))); break;
+				case Button _: items.Add((go, true, Tappable(go) ? "" : " (off)")); break;
+				case Toggle t: items.Add((go, true, (t.isOn ? " on" : " off") + (Tappable(go) ? "" : " (off)"))); break;
+				case InputField f: items.Add((go, true, (Tappable(go) ? "" : " (off)") + " (input): " + f.text)); break;
 				}
 		StringBuilder sb = new StringBuilder();
-		foreach ((GameObject go, string what) in items) {
+		foreach ((GameObject go, bool widget, string what) in items) {
 			string name = go.name;
-			if (items.Count(i => i.Item1.name == name) > 1 && go.transform.parent != null) name = go.transform.parent.name + "/" + name;
-			bool widget = go.GetComponent<Selectable>() != null && !what.StartsWith(":");
+			if (items.Count(i => i.go.name == name) > 1 && go.transform.parent != null) name = go.transform.parent.name + "/" + name;
 			sb.Append(widget ? "[" + name + "]" + what : name + what).Append('\n');
 		}
 		return sb.ToString();

@@ -57,7 +57,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Calls a method by name, whatever its access, on the most derived class that declares it.</summary>
-		public static bool Call(object target, string name, params object[] args) {
+		public static void Call(object target, string name, params object[] args) {
 			Type type = target.GetType();
 			if (!methods.TryGetValue((type, name), out MethodInfo m)) {
 				for (Type t = type; t != null && m == null; t = t.BaseType)
@@ -65,9 +65,7 @@ namespace UnityEngine {
 						.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
 				methods[(type, name)] = m;
 			}
-			if (m == null) return false;
-			Guard(() => m.Invoke(target, args));
-			return true;
+			if (m != null) Guard(() => m.Invoke(target, args));
 		}
 
 		/// <summary>Runs script code; an exception is logged and the frame goes on.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 public class MachineTests : Game {
 	/// <summary>Only the middle row's straight line wins: x4 of symbol 6, with a wild on the third reel.</summary>
-	public static readonly int[,] oneWin = { { 0, 1, 0, 1, 0 }, { 6, 6, 9, 6, 2 }, { 2, 3, 2, 3, 4 } };
+	static readonly int[,] oneWin = { { 0, 1, 0, 1, 0 }, { 6, 6, 9, 6, 2 }, { 2, 3, 2, 3, 4 } };
 
 	static SlotManager Slots { get { return All<SlotManager>()[0]; } }
 
@@ -37,11 +37,8 @@ public class MachineTests : Game {
 		}
 		Assert.Equal(stopped.OrderBy(f => f), stopped);
 		Do("wait 3");
-		Do("tap Spin");
-		while (reels.Any(r => r.Spinning)) Engine.Frame();
+		Draw(oneWin);
 		long before = Coins;
-		for (int row = 0; row < 3; row++)
-			for (int reel = 0; reel < 5; reel++) reels[reel].ReturnSymbol(row).Id = oneWin[row, reel];
 		Do("wait 3");
 		Assert.Equal("x4 BALLOONS pays 35  ", Text("SlotInfo"));
 		Assert.Equal("TOTAL WIN: 35  ", Text("TotalWin"));
