@@ -39,6 +39,7 @@ public class Settings {
 /// <summary>The engine's part: loads scene 0, runs frames, and turns a person's commands into input.</summary>
 public static class Host {
 	static string lastUrl;
+	static Dictionary<string, object> lastShared;
 
 	public static void Start(Settings settings) {
 		Engine.Reset();
@@ -48,6 +49,7 @@ public static class Host {
 		FacebookAndroid.user = settings.fbUser;
 		RewardedVideo.available = settings.ads;
 		Application.openedURL = lastUrl = null;
+		lastShared = null;
 		Scenes.Register();
 		SceneManager.LoadScene(ScenesList.loadingScreen);
 		Engine.Run(3f);
@@ -76,6 +78,10 @@ public static class Host {
 		if (Application.openedURL != lastUrl) {
 			lastUrl = Application.openedURL;
 			said += "opened " + lastUrl + "\n";
+		}
+		if (FacebookAndroid.shared != lastShared) {
+			lastShared = FacebookAndroid.shared;
+			said += "shared: " + lastShared["title"] + " " + lastShared["description"] + "\n";
 		}
 		return said;
 	}

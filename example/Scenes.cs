@@ -216,6 +216,13 @@ public static class Scenes {
 		hud.winDlgSprites = Arts("big win", "huge win");
 		hud.winDlgImg = Pic("WinDialog", hudGo);
 		hud.winDlgData = new[] { Label("WinAmount", hud.winDlgImg.gameObject), Label("SameKindReels", hud.winDlgImg.gameObject) };
+		hud.winDlgImg.gameObject.SetActive(false);
+		machine.gameObject.AddComponent<WinDialogClip>().dialog = hud.winDlgImg.gameObject;
+		// The win clips show the dialog for as long as SlotManager waits before ShowHUD.
+		foreach ((string trigger, float shown) in new[] { ("showWin", 3.8f), ("showJackpot", 3.8f), ("showSameKind", 1.6f) }) {
+			machineAnim.AddEvent(trigger, "ShowWinDialog", 0f);
+			machineAnim.AddEvent(trigger, "HideWinDialog", shown);
+		}
 
 		hud.paylinesScreen = Add<PaylinesScreen>("PaylinesScreen", hudGo, false);
 		hud.paylinesScreen.plNodeBlueprint = PaylineNodePrefab();
@@ -534,4 +541,12 @@ public static class Scenes {
 
 	static Sprite[] Arts(params string[] names) { return names.Select(n => new Sprite(n)).ToArray(); }
 	static AudioClip[] Clips(params string[] names) { return names.Select(n => new AudioClip(n)).ToArray(); }
+}
+
+/// <summary>Stands in for the machine's win clips, which show the win dialog and hide it again.</summary>
+public class WinDialogClip : MonoBehaviour {
+	public GameObject dialog;
+
+	void ShowWinDialog() { dialog.SetActive(true); }
+	void HideWinDialog() { dialog.SetActive(false); }
 }

@@ -225,8 +225,7 @@ public class MenuTests : Game {
 	public void InviteOpensTheShareDialogWithTheGamesText() {
 		Start(fbUser: "Ada Lovelace");
 		Do("tap FbLogin");
-		Do("tap InviteFriends");
-		Assert.Equal("Feeling Lucky?", FacebookAndroid.shared["title"]);
+		Assert.StartsWith("shared: Feeling Lucky? In House of Luck", Do("tap InviteFriends"));
 	}
 
 	[Fact]

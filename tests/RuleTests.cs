@@ -23,12 +23,18 @@ public class RuleTests : Game {
 		Enter();
 		Draw(grid);
 		long before = Coins;
-		Do("wait 16");
+		// The win dialog is up for as long as SlotManager waits before ShowHUD.
+		int framesUp = 0;
+		for (int frame = 0; frame < 16 * 60; frame++) {
+			Engine.Frame();
+			if (Shown("WinDialog")) framesUp++;
+		}
 		Assert.Equal(before + won, Coins);
 		Assert.Equal(info, Text("SlotInfo"));
 		Animator machine = Get<Animator>("Machine");
 		Assert.Equal(dialog, machine.triggers.FirstOrDefault(t => t.StartsWith("show")));
-		if (dialog == "showWin") Assert.Equal("huge win", Get<Image>("WinDialog").sprite.name);
+		Assert.Equal(dialog == null ? 0 : dialog == "showSameKind" ? 1.6 : 3.8, framesUp * Engine.dt, 1);
+		if (dialog == "showWin") Assert.Equal("huge win", Get<HUDManager>("HUD").winDlgImg.sprite.name);
 	}
 
 	[Fact]
