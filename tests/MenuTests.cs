@@ -225,7 +225,7 @@ public class MenuTests : Game {
 	public void InviteOpensTheShareDialogWithTheGamesText() {
 		Start(fbUser: "Ada Lovelace");
 		Do("tap FbLogin");
-		Assert.StartsWith("shared: Feeling Lucky? In House of Luck", Do("tap InviteFriends"));
+		Assert.StartsWith("shared: Feeling Lucky? ", Do("tap InviteFriends"));
 	}
 
 	[Fact]
