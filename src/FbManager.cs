@@ -44,6 +44,10 @@ public class FbManager : MonoBehaviour {
 	}
 
 	public void GotMyUser(string error, FacebookMeResult me) {
+		if(error != null) {
+			Utils.logObject("ERROR: " + error);
+			return;
+		}
 		string[] nameData = me.name.Split(new char[] { ' ' });
 		userName = nameData[0];
 		Facebook.instance.fetchProfileImageForUserId(me.id, GotUserPic);

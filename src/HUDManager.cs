@@ -79,7 +79,7 @@ public class HUDManager : MonoBehaviour
 			// Eases toward the target by 30% of the gap per frame, plus one in the direction of
 			// travel so small gaps still close. Example: from 0 to 100 the first step is 30 + 1 =
 			// 31. From 100 to 0 it is -30 - 1 = -31.
-			int step = Mathf.CeilToInt((targetCoins - displayedCoins) * 0.3f);
+			long step = (long)Mathf.Ceil((targetCoins - displayedCoins) * 0.3f);
 			step += modifyStatus;
 			displayedCoins += step;
 

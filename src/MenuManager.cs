@@ -136,7 +136,7 @@ public class MenuManager : ManagerBase {
 		if(modifyStatus!=0){
 			// The step is 30% of the remaining gap plus ±1, so every frame moves at least one
 			// coin. For 0→100 the steps are +31, then +22, and so on until clamped.
-			int step= Mathf.CeilToInt((float)(targetCoins-displayedCoins)*0.3f)+modifyStatus;
+			long step= (long)Mathf.Ceil((float)(targetCoins-displayedCoins)*0.3f)+modifyStatus;
 			displayedCoins+= step;
 			if(modifyStatus>0){ 
 				if(displayedCoins>=targetCoins){

@@ -143,6 +143,21 @@ public class MenuTests : Game {
 	}
 
 	[Fact]
+	public void ALargeTradeCountsTheCoinsUpToTheNewBalance() {
+		Start(prefs: ("pDiamonds", "1000"));
+		Do("tap Exchange");
+		Do("tap OfferUp");
+		Do("tap OfferUp");
+		Do("tap OfferUp");
+		Do("tap AskDown");
+		Do("type Offered 1000");
+		Do("tap Trade");
+		Do("tap Accept");
+		Do("wait 2");
+		Assert.Equal("15,000,100,000", Text("Coins"));
+	}
+
+	[Fact]
 	public void TradingMoreThanYouHaveShowsPoverty() {
 		Start();
 		Do("tap Exchange");
@@ -216,8 +231,10 @@ public class MenuTests : Game {
 		System.IO.TextWriter console = System.Console.Out;
 		System.Console.SetOut(log);
 		Do("tap FbLogin");
+		Player.GetComponent<FbManager>().GotMyUser("Profile request failed", null);
 		System.Console.SetOut(console);
 		Assert.Contains("ERROR: No Facebook user to log in", log.ToString());
+		Assert.Contains("ERROR: Profile request failed", log.ToString());
 		Assert.True(Shown("FbLogin"));
 	}
 
