@@ -15,7 +15,7 @@ public class ArrowPointer : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (other.tag == "WheelKnob")
+		if (other.tag == Tags.wheelKnob)
 		{
 			wheelManager.BrakeWheel();
 

@@ -55,7 +55,7 @@ public class FbManager : MonoBehaviour {
 
 	public void GotUserPic(Texture2D pic) {
 		userPic = Sprite.Create(pic, new Rect(0, 0, pic.width, pic.height), new Vector2(0.5f, 0.5f));
-		GameObject getManager = GameObject.FindGameObjectWithTag("MenuManager");
+		GameObject getManager = GameObject.FindGameObjectWithTag(Tags.menuManager);
 		if(getManager != null) {
 			getManager.GetComponent<MenuManager>().SetUserData();
 		}

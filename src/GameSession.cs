@@ -34,7 +34,7 @@ public class GameSession : MonoBehaviour {
 
 	void Awake() {
 		DontDestroyOnLoad(this.gameObject);
-		nextScene = 1;
+		nextScene = ScenesList.menuScreen;
 	}
 
 	public void CallSupport() {

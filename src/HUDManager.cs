@@ -69,7 +69,7 @@ public class HUDManager : MonoBehaviour
 
 	void Start()
 	{
-		gameManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
+		gameManager = GameObject.FindGameObjectWithTag(Tags.gameManager).GetComponent<GameManager>();
 	}
 
 	void Update()

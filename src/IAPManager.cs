@@ -91,7 +91,7 @@ public class IAPManager : MonoBehaviour {
 	}
 
 	void SearchManagerAndSetPrices() {
-		GameObject getManager = GameObject.FindGameObjectWithTag("MenuManager");
+		GameObject getManager = GameObject.FindGameObjectWithTag(Tags.menuManager);
 		if (getManager != null) {
 			MenuManager getMenu = getManager.GetComponent<MenuManager>();
 			if(getMenu != null) {
@@ -99,7 +99,7 @@ public class IAPManager : MonoBehaviour {
 			}
 		}
 		else {
-			getManager = GameObject.FindGameObjectWithTag("GameManager");
+			getManager = GameObject.FindGameObjectWithTag(Tags.gameManager);
 			if(getManager != null) {
 				GameManager getGame = getManager.GetComponent<GameManager>();
 				if(getGame != null) {

@@ -28,7 +28,7 @@ public class LoadingScreenManager : ManagerBase {
         yield return null;
 
         // Scene index 2 is the machine; only it needs the level sprites loaded first.
-        if (gameSession.NextScene == 2) {
+        if (gameSession.NextScene == ScenesList.slotsScreen) {
             LoadMachineAssets();
         }
         else {

@@ -276,10 +276,10 @@ public class MenuManager : ManagerBase {
 
 	public void GoToSlotMachine(int lvl){
 		sfxManager.PlaySfx(9); // "Go to machine" sfx
-		gameSession.NextScene= 2;
+		gameSession.NextScene= ScenesList.slotsScreen;
 		gameSession.SlotLvl= lvl;
 		CameraFade.StartAlphaFade(Color.black,false,0.5f,0f,()=>{ 
-			SceneManager.LoadScene(0); 
+			SceneManager.LoadScene(ScenesList.loadingScreen); 
 		});
 	}
 

@@ -96,8 +96,8 @@ public class SlotManager : MonoBehaviour
 	{	
 		audio = GetComponent<AudioSource>();
 
-		gameManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
-		hudManager = GameObject.FindGameObjectWithTag("GameHUD").GetComponent<HUDManager>();
+		gameManager = GameObject.FindGameObjectWithTag(Tags.gameManager).GetComponent<GameManager>();
+		hudManager = GameObject.FindGameObjectWithTag(Tags.gameHUD).GetComponent<HUDManager>();
 
 		winningLines = new List<Symbol[]>();
 		winningIndicators = new List<GameObject>();
@@ -374,7 +374,7 @@ public class SlotManager : MonoBehaviour
 			int nextSymbolIndex = 1;
 			// Leading mystery symbols (Id 9) act as wild; the first symbol that isn't a mystery
 			// sets the kind to match.
-			while (nextSymbolIndex < wLine.Length && firstSymbol.Id == 9)
+			while (nextSymbolIndex < wLine.Length && firstSymbol.Id == SlotSpecs.wildID)
 			{
 				happySymbols.Add(firstSymbol);
 				firstSymbol = wLine[nextSymbolIndex];
@@ -383,7 +383,7 @@ public class SlotManager : MonoBehaviour
 
 			for (int j=nextSymbolIndex; j<wLine.Length; j++)
 			{
-				if (firstSymbol.Id == wLine[j].Id || wLine[j].Id == 9)
+				if (firstSymbol.Id == wLine[j].Id || wLine[j].Id == SlotSpecs.wildID)
 				{
 					happySymbols.Add(wLine[j]);
 				}
@@ -495,7 +495,7 @@ public class SlotManager : MonoBehaviour
 		{
 			for (int j=0; j<lines.GetLength(1); j++)
 			{
-				if (lines[i,j].Id == 10)
+				if (lines[i,j].Id == SlotSpecs.bonusID)
 				{
 					wheelSymbols.Add(lines[i,j]);
 				}
@@ -566,14 +566,14 @@ public class SlotManager : MonoBehaviour
 			int next = 1;
 			// Skips leading mystery symbols so that firstSymbol becomes the first symbol that
 			// isn't a mystery, or the last one on the line.
-			for (; next<symbolsLine.Length && firstSymbol.Id == 9; firstSymbol=symbolsLine[next], next++)		// Mystery symbols should be leftmost
+			for (; next<symbolsLine.Length && firstSymbol.Id == SlotSpecs.wildID; firstSymbol=symbolsLine[next], next++)		// Mystery symbols should be leftmost
 			{
 				sameSymbols.Add(firstSymbol);
 			}
 
 			for (int j=next; j<symbolsLine.Length; j++)
 			{
-				if (firstSymbol.Id == symbolsLine[j].Id || symbolsLine[j].Id == 9)		// The other symbols should be next to each other
+				if (firstSymbol.Id == symbolsLine[j].Id || symbolsLine[j].Id == SlotSpecs.wildID)		// The other symbols should be next to each other
 				{
 					sameSymbols.Add(symbolsLine[j]);
 				}
@@ -592,7 +592,7 @@ public class SlotManager : MonoBehaviour
 				sameSymbols.Add(firstSymbol);
 				for (int j=0; j<sameSymbols.Count; j++)
 				{
-					if (sameSymbols[j].Id == 10)
+					if (sameSymbols[j].Id == SlotSpecs.bonusID)
 					{
 						noWheelNear = false;
 						j = sameSymbols.Count;
@@ -625,7 +625,7 @@ public class SlotManager : MonoBehaviour
 			symbId = mSymbols[i].Id;
 			// Takes the first symbol that isn't a mystery as the paying kind; a line of mystery
 			// symbols only stays Id 9.
-			if (symbId != 9)
+			if (symbId != SlotSpecs.wildID)
 			{
 				i = mSymbols.Count;
 			}
@@ -663,14 +663,14 @@ public class SlotManager : MonoBehaviour
 				gotJackpot = true;
 			}
 			break;
-		case 9:
+		case SlotSpecs.wildID:
 			symbolPay = SlotSpecs.symbolPaySet0[5, paySymbolSetIndex];
 			if (mSymbols.Count == reels.Length)
 			{
 				gotJackpot = true;
 			}
 			break;
-		case 10:
+		case SlotSpecs.bonusID:
 			// Stop there!
 			break;
 		default:
@@ -708,14 +708,14 @@ public class SlotManager : MonoBehaviour
 
 			Symbol firstSymbol = sLine[0];
 			int next = 1;
-			for (; next<sLine.Length && firstSymbol.Id == 9; firstSymbol=sLine[next], next++)		// Mystery symbols should be leftmost
+			for (; next<sLine.Length && firstSymbol.Id == SlotSpecs.wildID; firstSymbol=sLine[next], next++)		// Mystery symbols should be leftmost
 			{
 				danceList.Add(firstSymbol);
 			}
 
 			for (int i=next; i<sLine.Length; i++)
 			{
-				if (firstSymbol.Id == sLine[i].Id || sLine[i].Id == 9)		// The other symbols should be next to each other
+				if (firstSymbol.Id == sLine[i].Id || sLine[i].Id == SlotSpecs.wildID)		// The other symbols should be next to each other
 				{
 					danceList.Add(sLine[i]);
 				}
@@ -956,7 +956,7 @@ public class SlotManager : MonoBehaviour
 		// This can run from SetMachine before Start has set the HUD.
 		if (hudManager == null)
 		{
-			hudManager = GameObject.FindGameObjectWithTag("GameHUD").GetComponent<HUDManager>();
+			hudManager = GameObject.FindGameObjectWithTag(Tags.gameHUD).GetComponent<HUDManager>();
 		}
 		hudManager.SetPaylinesInfo(line, color, reels[0].Lenght - 2);
 

@@ -61,14 +61,14 @@ public class StoreManager : MonoBehaviour {
 	public void GetAdReward(){		
 		// The store runs in both the menu and the machine scene, so the reward goes to whichever
 		// manager is present.
-		GameObject go= GameObject.FindGameObjectWithTag("MenuManager");
+		GameObject go= GameObject.FindGameObjectWithTag(Tags.menuManager);
 		if(go!=null){
 			MenuManager mm= go.GetComponent<MenuManager>();
 			mm.AddCurrency(25000,Currency.coins);
 			playerData.UseStoreOffer();
 			mm.AssessDailyAd();
 		}else{
-			go= GameObject.FindGameObjectWithTag("GameManager");
+			go= GameObject.FindGameObjectWithTag(Tags.gameManager);
 			if(go!=null){
 				GameManager gm=go.GetComponent<GameManager>();
 				gm.PayUser(25000);
@@ -87,13 +87,13 @@ public class StoreManager : MonoBehaviour {
 	}
 
 	public void GetFbReward(){		
-		GameObject go= GameObject.FindGameObjectWithTag("MenuManager");
+		GameObject go= GameObject.FindGameObjectWithTag(Tags.menuManager);
 		if(go!=null){
 			MenuManager mm= go.GetComponent<MenuManager>();
 			mm.AddCurrency(50000,Currency.coins);
 			playerData.UseFbOffer();
 		}else{
-			go= GameObject.FindGameObjectWithTag("GameManager");
+			go= GameObject.FindGameObjectWithTag(Tags.gameManager);
 			if(go!=null){
 				GameManager gm=go.GetComponent<GameManager>();
 				gm.PayUser(50000);
@@ -107,7 +107,7 @@ public class StoreManager : MonoBehaviour {
 	/// Needs an object tagged "GameSession" holding all four components.
 	/// </summary>
 	private void GetGameSession(){
-		GameObject go= GameObject.FindGameObjectWithTag("GameSession");
+		GameObject go= GameObject.FindGameObjectWithTag(Tags.gameSession);
 		iapManager= go.GetComponent<IAPManager>();
 		playerData= go.GetComponent<PlayerData>();
 		adsManager= go.GetComponent<AdsManager>();

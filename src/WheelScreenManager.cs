@@ -93,7 +93,7 @@ public class WheelScreenManager : MonoBehaviour {
 
 	private void CheckPrize() {
 		float offset = 3.05f;
-		float movement = 360f / 27;
+		float movement = 360f / prizesList.Length;
 		int prize = 0;
 		bool prizeFound = false;
 
