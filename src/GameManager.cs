@@ -163,7 +163,7 @@ public class GameManager : ManagerBase {
 	}
 
 	public void PurchaseSuccessful(int product){
-		long amount= IAPManager.producstAmount[product];
+		long amount= IAPManager.productsAmount[product];
 		playerData.AddPlayerCurrency(amount,Currency.coins);
 		hudManager.UpdatePlayerCoins(playerData.PlayerCurrency(Currency.coins));
 		hudManager.SetPurchaseDialog(HUDManager.dialogStage.Success,string.Format("{0:#,##0}",amount));

@@ -65,7 +65,7 @@ public class HUDManager : MonoBehaviour
 	/// </summary>
 	private int modifyStatus;		// Monitors if we should add or take coins
 
-	private int OptionalDialogStage;
+	private int optionDialogStage;
 
 	void Start()
 	{
@@ -305,8 +305,8 @@ public class HUDManager : MonoBehaviour
 	{
 		// The stage is kept so the later YES press knows which action to run. Values other than 0
 		// and 1 keep the old text and do nothing on YES.
-		OptionalDialogStage = dialog;
-		switch(OptionalDialogStage)
+		optionDialogStage = dialog;
+		switch(optionDialogStage)
 		{
 		case 0: optionText.text = "You can't afford another spin. Would you like to buy extra coins?"; break;
 		case 1: optionText.text = "Are you sure you want to go back to the main menu?"; break;
@@ -323,7 +323,7 @@ public class HUDManager : MonoBehaviour
 	{
 		// The overlay stays on. The store, or the scene change, takes over the darkened screen.
 		optionDialog.SetActive(false);
-		switch(OptionalDialogStage)
+		switch(optionDialogStage)
 		{
 		case 0: CoinsStore.SetActive(true); break;
 		case 1: gameManager.GoToMainMenu(); break;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Prime31;
 
 public class IAPManager : MonoBehaviour {
-	public static long[] producstAmount = new long[] { 1000000, 5000000, 20000000, 50000000, 75000000, 200000000, 3 };
+	public static long[] productsAmount = new long[] { 1000000, 5000000, 20000000, 50000000, 75000000, 200000000, 3 };
 	static string[] productsIDs = new string[7] { "hol.coins0", "hol.coins1", "hol.coins2", "hol.coins3", "hol.coins4", "hol.coins5", "hol.scratchcards0" };
 	string[] productsPrices = new string[]{ "0.99 USD", "1.99 USD", "2.99 USD", "3.99 USD", "4.99 USD", "9.99 USD",
 											"2.99 USD"};
@@ -134,16 +134,16 @@ public class IAPManager : MonoBehaviour {
 	}
 	
 	void consumePurchaseSucceededEvent( GooglePurchase purchase ) {
-		bool hasFound = true;
+		bool notFound = true;
 		for (int i = 0; i < productsIDs.Length; i++) {
 			if(purchase.productId == productsIDs[i] && purchaseSuccess != null) {
 				purchaseSuccess(i);
-				hasFound = false;
+				notFound = false;
 				i = productsIDs.Length;
 			}
 		}
 		
-		if(hasFound) {
+		if(notFound) {
 			consumePurchaseFailedEvent("error");
 		}
 		else {

@@ -9,13 +9,13 @@ public class LevelLock : MonoBehaviour
 	public Button unlockBttn;
 	
 	private string myReq;
-	private Sprite myCurrency;
+	private Sprite myCurrencyIcon;
 	private LevelNode myChained;
 	
 	public void SetLock(int aReq, Sprite iReq, LevelNode prevLevel, LevelNode nextLevel)
 	{
 		myReq = MenuManager.AbbreviateAmount(aReq);
-		myCurrency = iReq;
+		myCurrencyIcon = iReq;
 		myChained = nextLevel;
 		
 		// With no previous level the lock text and button stay as set in the scene.
@@ -46,7 +46,7 @@ public class LevelLock : MonoBehaviour
 		
 		amountReq.resizeTextMaxSize = 40;
 		amountReq.text = myReq;
-		iconReq.sprite = myCurrency;
+		iconReq.sprite = myCurrencyIcon;
 		iconReq.enabled = true;
 		
 		unlockBttn.interactable = true;

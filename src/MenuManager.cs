@@ -315,7 +315,7 @@ public class MenuManager : ManagerBase {
 
 	public void PurchaseSuccessful(int product){
 		sfxManager.PlaySfx(6);
-		long amount= IAPManager.producstAmount[product];
+		long amount= IAPManager.productsAmount[product];
 		dialogBG.sprite= dialogBgs[0];
 		dialogText[0].text= "Congratulations!";
 		dialogText[1].text= string.Empty;

@@ -22,7 +22,7 @@ public class Reel : MonoBehaviour
 	private float spinTime = 2f;
 	private float spinSpeed = 50f;
 
-	public int Lenght { get{ return mySymbols.Length; } }
+	public int Length { get{ return mySymbols.Length; } }
 
 	// Are we spinning?
 	private Animator animator;		// Triggers Stopping
@@ -204,7 +204,7 @@ public class Reel : MonoBehaviour
 	{
 		int index = firstIndex;
 		// The +1 skips the hidden symbol above the visible ones. Line 0 is the top visible row. It
-		// wraps only once, so line + 1 must stay below Lenght.
+		// wraps only once, so line + 1 must stay below Length.
 		index += line + 1;
 		
 		if(index > mySymbols.Length - 1)

@@ -958,7 +958,7 @@ public class SlotManager : MonoBehaviour
 		{
 			hudManager = GameObject.FindGameObjectWithTag(Tags.gameHUD).GetComponent<HUDManager>();
 		}
-		hudManager.SetPaylinesInfo(line, color, reels[0].Lenght - 2);
+		hudManager.SetPaylinesInfo(line, color, reels[0].Length - 2);
 
 		return newLineStatic.gameObject;
 	}

@@ -120,7 +120,7 @@ public class StoreManager : MonoBehaviour {
 			GetGameSession();
 		}
 		for (int i = 0; i < storeCoinsAmount.Length; i++) {
-			storeCoinsAmount[i].text= string.Format("{0:#,##0}",IAPManager.producstAmount[i]);
+			storeCoinsAmount[i].text= string.Format("{0:#,##0}",IAPManager.productsAmount[i]);
 			storeCoinsPrices[i].text= string.Format("{0:#,##0}",iapManager.ProductPrice(i));
 		}
 	}//SetCoinsStore
@@ -174,20 +174,20 @@ public class StoreManager : MonoBehaviour {
 
 	private void RefreshAdOfferWait(){
 		// For 3725 s left this gives 62 whole minutes, 1 hour and 5 seconds, shown as 1:02:05.
-		int seconds = Mathf.FloorToInt(adOfferRespawnTime / 60);
-        int hours= Mathf.FloorToInt(seconds / 60f);
-        int minutes = Mathf.FloorToInt(adOfferRespawnTime - seconds * 60);
-        seconds-= hours * 60;
-        string niceTime = string.Format("{0:0}:{1:00}:{2:00}", hours, seconds, minutes);
+		int minutes = Mathf.FloorToInt(adOfferRespawnTime / 60);
+        int hours= Mathf.FloorToInt(minutes / 60f);
+        int seconds = Mathf.FloorToInt(adOfferRespawnTime - minutes * 60);
+        minutes-= hours * 60;
+        string niceTime = string.Format("{0:0}:{1:00}:{2:00}", hours, minutes, seconds);
         adTimeLeftLabel.text = "Next reward in\n" + niceTime;		
 	}//RefreshAdOfferWait
 
 	private void RefreshFbOfferWait(){
-		int seconds = Mathf.FloorToInt(fbOfferRespawnTime / 60);
-        int hours= Mathf.FloorToInt(seconds / 60f);
-        int minutes = Mathf.FloorToInt(fbOfferRespawnTime - seconds * 60);
-        seconds-= hours * 60;
-        string niceTime = string.Format("{0:0}:{1:00}:{2:00}", hours, seconds, minutes);
+		int minutes = Mathf.FloorToInt(fbOfferRespawnTime / 60);
+        int hours= Mathf.FloorToInt(minutes / 60f);
+        int seconds = Mathf.FloorToInt(fbOfferRespawnTime - minutes * 60);
+        minutes-= hours * 60;
+        string niceTime = string.Format("{0:0}:{1:00}:{2:00}", hours, minutes, seconds);
         fbTimeLeftLabel.text = "Next reward in\n" + niceTime;		
 	}//RefreshFbOfferWait
 }//

@@ -16,7 +16,7 @@ public class MachineTests : Game {
 		Enter(1);
 		Reel[] reels = All<Reel>();
 		Assert.Equal(4, reels.Length);
-		Assert.All(reels, r => Assert.Equal(4 + 2, r.Lenght));
+		Assert.All(reels, r => Assert.Equal(4 + 2, r.Length));
 		Assert.Equal(Slots.LinesPlaying, All<PaylineInfoNode>().Length);
 		Assert.Equal("100", Text("Bet"));
 		Assert.Equal("100,000", Text("Coins"));
