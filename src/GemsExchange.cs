@@ -98,7 +98,7 @@ public class GemsExchange : MonoBehaviour
 						// recomputed so the trade is exact. Example: asking 15 of index 1 for
 						// index 2 gives offered 2 and asked 20. The float cast can lose precision
 						// on large amounts.
-						offeredAmount = Mathf.CeilToInt((float)(((double)gemExchangeRate[askedCurrency] / (double)gemExchangeRate[offeredCurrency])) * askedAmount);
+						offeredAmount = Mathf.CeilToInt((float)((double)gemExchangeRate[askedCurrency] / gemExchangeRate[offeredCurrency]) * askedAmount);
 						
 						askedAmount = (gemExchangeRate[offeredCurrency] / gemExchangeRate[askedCurrency]) * offeredAmount;
 					}
@@ -130,7 +130,7 @@ public class GemsExchange : MonoBehaviour
 					else if (offeredCurrency < askedCurrency)
 					{
 						offeredAmount = desired;
-						askedAmount = Mathf.CeilToInt((float)(((double)gemExchangeRate[offeredCurrency] / (double)gemExchangeRate[askedCurrency])) * offeredAmount);
+						askedAmount = Mathf.CeilToInt((float)((double)gemExchangeRate[offeredCurrency] / gemExchangeRate[askedCurrency]) * offeredAmount);
 						
 						offeredAmount = (gemExchangeRate[askedCurrency] / gemExchangeRate[offeredCurrency]) * askedAmount;
 					}

@@ -136,7 +136,7 @@ public class MenuManager : ManagerBase {
 		if(modifyStatus!=0){
 			// The step is 30% of the remaining gap plus ±1, so every frame moves at least one
 			// coin. For 0→100 the steps are +31, then +22, and so on until clamped.
-			long step= (long)Mathf.Ceil((float)(targetCoins-displayedCoins)*0.3f)+modifyStatus;
+			long step= (long)Mathf.Ceil((targetCoins-displayedCoins)*0.3f)+modifyStatus;
 			displayedCoins+= step;
 			if(modifyStatus>0){ 
 				if(displayedCoins>=targetCoins){
@@ -255,12 +255,10 @@ public class MenuManager : ManagerBase {
 
 ////////////////////////////// LEVELS UNLOCKING
 	public bool UnlockLevel(int currencyReq, int amountReq, int lvl){
-		// Widened to long to match the currency API.
-		long amount= amountReq;
 		sfxManager.PlaySfx(0);
 		// If funds are short, nothing is deducted and the level stays locked.
-		if(playerData.PlayerCurrency(currencyReq)>=amount){
-			AddCurrency(-amount, (Currency)currencyReq);
+		if(playerData.PlayerCurrency(currencyReq)>=amountReq){
+			AddCurrency(-amountReq, (Currency)currencyReq);
 			playerData.UnlockLevel(lvl);
 			sfxManager.PlaySfx(7);
 			return true;
@@ -437,11 +435,11 @@ public class MenuManager : ManagerBase {
 		// 1,500,000 gives "1.5M", 2,500 gives "2.5K", and 999 gives "999". At most three decimals
 		// are kept.
 		if(amount>(1000000-1)){// millions
-			float M= (float)amount*0.000001f;
+			float M= amount*0.000001f;
 			s= string.Format("{0:#,##0.###}",M)+"M";
 
 		}else if(amount>(999)){
-			float K= (float)amount*0.001f;
+			float K= amount*0.001f;
 			s= string.Format("{0:#,##0.###}",K)+"K";
 		}else{
 			s= string.Format("{0:#,##0}",amount);

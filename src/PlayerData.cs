@@ -150,7 +150,7 @@ public class PlayerData : MonoBehaviour {
 		get {
 			TimeSpan _timeSinceLastRetrieval = ReturnTimePassed(lastRetrievedMenuOffer);
 			
-			return (_timeSinceLastRetrieval.TotalHours >= 20) ? true : false;
+			return _timeSinceLastRetrieval.TotalHours >= 20;
 		}
 	}
 

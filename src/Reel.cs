@@ -159,7 +159,7 @@ public class Reel : MonoBehaviour
 	{
 		int index = RealIndex(line);
 		// Id 11 is the mystery symbol. In GetNewSymbol it is index 11, with weight 8 out of 100.
-		return mySymbols[index].Id == 11 ? true : false;
+		return mySymbols[index].Id == 11;
 	}
 	
 	public void RevealMystery(int line)

@@ -25,7 +25,7 @@ public class ScratchCardLogic : MonoBehaviour
 			// than two children, so most pieces must be hovered away.
 			for (int i = 0; i < 25; i++)
 			{
-				RectTransform newCover = (RectTransform)Instantiate(coverBlueprint);
+				RectTransform newCover = Instantiate(coverBlueprint);
 				newCover.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, Random.Range(0.0f, 45.0f));
 				newCover.transform.SetParent(coverBoxes[j], false);
 				

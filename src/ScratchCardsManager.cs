@@ -59,7 +59,7 @@ public class ScratchCardsManager : MonoBehaviour
 	{
 		if (menuManager.RemainingCards() > 0 && currentDummy == null)
 		{
-			currentDummy = (CardDummy)Instantiate(dummyBlueprint);
+			currentDummy = Instantiate(dummyBlueprint);
 			currentDummy.GetComponent<RectTransform>().SetParent(scratchArea, false);
 			currentDummy.transform.localScale = Vector3.zero;
 			
@@ -98,7 +98,7 @@ public class ScratchCardsManager : MonoBehaviour
 				audio.PlayOneShot(cardBttn);
 			}
 			
-			currentCard = (ScratchCardLogic)Instantiate(cardBlueprint);
+			currentCard = Instantiate(cardBlueprint);
 			currentCard.GetComponent<RectTransform>().SetParent(scratchArea, false);
 			
 			coinsAmount = 0;

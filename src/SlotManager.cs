@@ -230,7 +230,6 @@ public class SlotManager : MonoBehaviour
 		paylines = BuildPaylines(yReels, xReels, lvl);
 		for (int i=0; i<paylines.Length; i++)
 		{
-			paylines[i] = paylines[i];
 			// Adds up the patterns of every row group, so this is the total number of lines
 			// checked.
 			linesPlaying += paylines[i].GetLength(0);
@@ -288,8 +287,7 @@ public class SlotManager : MonoBehaviour
 		winsInfo.Clear();
 		showLines = 0f;
 
-		int i;
-		for (i=0; i<reels.Length; i++)
+		for (int i=0; i<reels.Length; i++)
 		{
 			// Each reel gets 0.2s more than the one before, so they stop left to right.
 			reels[i].Spin(0.2f + (i*0.2f));
@@ -820,56 +818,53 @@ public class SlotManager : MonoBehaviour
 		List<GameObject> indicators = new List<GameObject>();
 
 		bool keepPermutating;
-		for (bool advance = true; advance; advance = false)
+		for (int b=0; b<patterns.Length; b++)
 		{
-			for (int b=0; b<patterns.Length; b++)
+			keepPermutating = true;
+			int repeats = 1;
+
+			while (keepPermutating)
 			{
-				keepPermutating = true;
-				int repeats = 1;
+				int[] line = new int[reels];
 
-				while (keepPermutating)
+				bool realPattern = true;
+				int fixX;
+
+				for (int c=0; c<line.Length; c++)
 				{
-					int[] line = new int[reels];
+					// Patterns are row offsets, scaled by repeats and shifted to
+					// originalIndex; a pattern that leaves the grid is dropped.
+					fixX = patterns[b][c] * repeats + originalIndex;
 
-					bool realPattern = true;
-					int fixX;
-
-					for (int c=0; c<line.Length; c++)
+					if (fixX >= 0 && fixX < rows)
 					{
-						// Patterns are row offsets, scaled by repeats and shifted to
-						// originalIndex; a pattern that leaves the grid is dropped.
-						fixX = patterns[b][c] * repeats + originalIndex;
-
-						if (fixX >= 0 && fixX < rows)
-						{
-							line[c] = fixX;
-						}
-						else
-						{
-							realPattern = false;
-							c = line.Length;
-						}
+						line[c] = fixX;
 					}
-
-					if (realPattern)
+					else
 					{
-						permutationsList.Add(line);
-						colors.Add(lColors[b]);
-						indicators.Add(SpawnStaticLineIndicator(line, lColors[b]));
+						realPattern = false;
+						c = line.Length;
 					}
+				}
 
-					repeats++;
+				if (realPattern)
+				{
+					permutationsList.Add(line);
+					colors.Add(lColors[b]);
+					indicators.Add(SpawnStaticLineIndicator(line, lColors[b]));
+				}
 
-					// The first pattern is never scaled, so it is added only once.
-					if (b == 0)
-					{
-						repeats = rows;
-					}
+				repeats++;
 
-					if (repeats >= rows)
-					{
-						keepPermutating = false;
-					}
+				// The first pattern is never scaled, so it is added only once.
+				if (b == 0)
+				{
+					repeats = rows;
+				}
+
+				if (repeats >= rows)
+				{
+					keepPermutating = false;
 				}
 			}
 		}
@@ -934,7 +929,7 @@ public class SlotManager : MonoBehaviour
 
 	private GameObject SpawnStaticLineIndicator(int[] line, Color color)
 	{
-		RectTransform newLineStatic = ((GameObject)Instantiate(plIndicator.gameObject)).GetComponent<RectTransform>();
+		RectTransform newLineStatic = Instantiate(plIndicator.gameObject).GetComponent<RectTransform>();
 		UILineTextureRenderer newLineRenderer = newLineStatic.GetComponent<UILineTextureRenderer>();
 
 		Vector2[] linePath = new Vector2[reels.Length];

@@ -121,7 +121,7 @@ public class StoreManager : MonoBehaviour {
 		}
 		for (int i = 0; i < storeCoinsAmount.Length; i++) {
 			storeCoinsAmount[i].text= string.Format("{0:#,##0}",IAPManager.productsAmount[i]);
-			storeCoinsPrices[i].text= string.Format("{0:#,##0}",iapManager.ProductPrice(i));
+			storeCoinsPrices[i].text= iapManager.ProductPrice(i);
 		}
 	}//SetCoinsStore
 

@@ -65,7 +65,7 @@ public class WheelScreenManager : MonoBehaviour {
 	IEnumerator Gauging() {
 		while(gauging) {
 			fillForce += Time.deltaTime * forceSpeed;
-			forceFill.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (fillForce));
+			forceFill.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, fillForce);
 
 			if(fillForce > forceLimit) {
 				fillForce -= (fillForce - forceLimit);
