@@ -21,7 +21,7 @@ public class HUDManager : MonoBehaviour
 
 
 	public GameObject[] gameType;			// 0 - Slots, 1 - Wheel
-	public Sprite[] currencyIcons;			// 0 - Gold, 1 - Credits
+	public Sprite[] currencyIcons;			// Indexed by Currency, 5 - Scratch cards
 	public GameObject overlay;				// Overlay to darken the screen
 
 	public WheelIntro wheelIntro;			// Wheel Of Fortune intro screen

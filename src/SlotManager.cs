@@ -370,8 +370,8 @@ public class SlotManager : MonoBehaviour
 
 			Symbol firstSymbol = wLine[0];
 			int nextSymbolIndex = 1;
-			// Leading mystery symbols (Id 9) act as wild; the first symbol that isn't a mystery
-			// sets the kind to match.
+			// Leading wild symbols match any kind; the first symbol that isn't wild sets the kind
+			// to match.
 			while (nextSymbolIndex < wLine.Length && firstSymbol.Id == SlotSpecs.wildID)
 			{
 				happySymbols.Add(firstSymbol);
@@ -562,9 +562,9 @@ public class SlotManager : MonoBehaviour
 
 			firstSymbol = symbolsLine[0];
 			int next = 1;
-			// Skips leading mystery symbols so that firstSymbol becomes the first symbol that
-			// isn't a mystery, or the last one on the line.
-			for (; next<symbolsLine.Length && firstSymbol.Id == SlotSpecs.wildID; firstSymbol=symbolsLine[next], next++)		// Mystery symbols should be leftmost
+			// Skips leading wild symbols so that firstSymbol becomes the first symbol that isn't
+			// wild, or the last one on the line.
+			for (; next<symbolsLine.Length && firstSymbol.Id == SlotSpecs.wildID; firstSymbol=symbolsLine[next], next++)		// Wild symbols should be leftmost
 			{
 				sameSymbols.Add(firstSymbol);
 			}
@@ -621,8 +621,8 @@ public class SlotManager : MonoBehaviour
 		for (int i=0; i<mSymbols.Count; i++)
 		{
 			symbId = mSymbols[i].Id;
-			// Takes the first symbol that isn't a mystery as the paying kind; a line of mystery
-			// symbols only stays Id 9.
+			// Takes the first symbol that isn't wild as the paying kind; a line of wild symbols
+			// only stays wildID.
 			if (symbId != SlotSpecs.wildID)
 			{
 				i = mSymbols.Count;
@@ -706,7 +706,7 @@ public class SlotManager : MonoBehaviour
 
 			Symbol firstSymbol = sLine[0];
 			int next = 1;
-			for (; next<sLine.Length && firstSymbol.Id == SlotSpecs.wildID; firstSymbol=sLine[next], next++)		// Mystery symbols should be leftmost
+			for (; next<sLine.Length && firstSymbol.Id == SlotSpecs.wildID; firstSymbol=sLine[next], next++)		// Wild symbols should be leftmost
 			{
 				danceList.Add(firstSymbol);
 			}
